@@ -12,7 +12,7 @@ public class CellBaseRandomizer : MonoBehaviour {
 	/// cells drift out of step.
 	/// </summary>
 	void Start () {
-		int i = Random.Range (0, clouds.Count - 1);
+		int i = Random.Range (0, clouds.Count);
 		decoration.GetComponent<SpriteRenderer>().sprite = clouds[i];
 		TweenPosition tp = decoration.GetComponent<TweenPosition> ();
 		tp.to.y += Random.Range (-20, 20) * 0.01f;

@@ -442,11 +442,11 @@ public class EditorGuiTriple : EditorGui
 		var go = new GameObject("Level");
 		var result = go.AddComponent<LevelConfig>();
 
-        // Rebuilds level2's grid as rows lists of columns empty cells, e.g. defaults give 9 rows
-        // of 9.
-        level2.numberOfRows = rows;
-        level2.numberOfColumns = columns;
-	    level2.rows = new List<Row>();
+        // Builds the new level's grid as rows lists of columns empty cells, e.g. defaults give 9
+        // rows of 9.
+        result.numberOfRows = rows;
+        result.numberOfColumns = columns;
+	    result.rows = new List<Row>();
 		for (int y = 0; y < rows; y++)
 		{
 		    var row = new Row {cells = new List<CellConfig>()};
@@ -456,7 +456,7 @@ public class EditorGuiTriple : EditorGui
 				CellConfig cell = new CellConfig();
                 row.cells.Add(cell);
 			}
-            level2.rows.Add(row);
+            result.rows.Add(row);
 		}
 		return result;
 	}

@@ -1,0 +1,7 @@
+public enum BrushKind
+{
+    Item,
+    Available,
+    Candy,
+    Clear,
+}

@@ -1,0 +1,6 @@
+public enum Campaign
+{
+    None = 0,
+    FirstCampaign,
+    Update,
+}

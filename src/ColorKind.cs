@@ -1,0 +1,5 @@
+public enum ColorKind
+{
+    None,
+    Random,
+}

@@ -1,0 +1,7 @@
+public enum CreationSource
+{
+    User,
+    Initial,
+    Combo,
+    Animation,
+}

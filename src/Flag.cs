@@ -1,0 +1,4 @@
+public enum Flag
+{
+    SHOW_TUTORIAL,
+}

@@ -1,0 +1,8 @@
+public enum LevelEditorMode
+{
+    Palette,
+    Shift,
+    Options,
+    Tutorial,
+    Special,
+}

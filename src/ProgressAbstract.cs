@@ -1,0 +1,6 @@
+/// <summary>
+/// A player's saved progress.
+/// </summary>
+public abstract class ProgressAbstract
+{
+}

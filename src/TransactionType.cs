@@ -1,0 +1,7 @@
+public enum TransactionType
+{
+    Cheats,
+    SpendLife,
+    Purchase,
+    Reward,
+}

@@ -1,0 +1,6 @@
+[System.Serializable]
+public class TutorialCell
+{
+    public bool isVisible;
+    public bool canMove;
+}
