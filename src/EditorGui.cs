@@ -11,7 +11,7 @@ public abstract class EditorGui : MonoBehaviour
 {
     public string levelFile;
 
-    protected LevelConfigAbstract level;
+    protected internal LevelConfigAbstract level;
     protected GamePrefabs prefabs;
 
     protected List<BrushKind> brushKinds;
@@ -23,7 +23,7 @@ public abstract class EditorGui : MonoBehaviour
     protected string[] tutorialNames;
     protected int tutorialStep;
     protected float cellScale = 1f;
-    protected LevelEditorMode currentMode = LevelEditorMode.Palette;
+    protected internal LevelEditorMode currentMode = LevelEditorMode.Palette;
     protected Vector2 scrollPosition;
 
     protected BrushKind currentBrush = BrushKind.Item;

@@ -4,7 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// A popup over the level: an object named after it, showing its text. While it is up the game is
-/// paused, when the game allows it. Its buttons are its methods; Close closes it and calls back.
+/// paused, when the game allows it, and the board takes no input; a popup that does not block
+/// leaves both. Its buttons are its methods; Close closes it and calls back.
 /// </summary>
 public class IngamePopup : MonoBehaviour
 {
@@ -13,6 +14,11 @@ public class IngamePopup : MonoBehaviour
     public string text;
     protected Action onClose;
     private bool pausedGame;
+
+    protected virtual bool Blocks
+    {
+        get { return true; }
+    }
 
     public static bool PopupsShown()
     {
@@ -24,8 +30,10 @@ public class IngamePopup : MonoBehaviour
         var popup = new GameObject(typeof(T).Name).AddComponent<T>();
         popup.text = text;
         popup.onClose = onClose;
-        shown.Add(popup);
         Debug.Log(typeof(T).Name + ": " + text);
+        if (!popup.Blocks)
+            return popup;
+        shown.Add(popup);
         var game = The.gameLogic;
         if (game != null && game.CanPopupsPauseGame() && !game.Paused)
         {
@@ -37,10 +45,10 @@ public class IngamePopup : MonoBehaviour
 
     protected void Hide()
     {
-        if (!shown.Remove(this))
-            return;
+        shown.Remove(this);
         if (pausedGame && The.gameLogic != null)
             The.gameLogic.Unpause();
+        pausedGame = false;
         Destroy(gameObject);
     }
 

@@ -2,12 +2,17 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The text of a tutorial step, shown at a point of the board.
+/// The text of a tutorial step, shown at a point of the board while the player plays the step.
 /// </summary>
 public class TutorialScreen : IngamePopup
 {
     private static TutorialScreen current;
     public Vector3 position;
+
+    protected override bool Blocks
+    {
+        get { return false; }
+    }
 
     /// <summary>
     /// Shows nothing, and returns false, for TutorialKind.None.
