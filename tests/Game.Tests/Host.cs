@@ -15,7 +15,7 @@ static class Host
         Application.logMessageReceived += (text, stack, type) => Log.Add(type == LogType.Log ? text : type + ": " + text);
     }
 
-    public static string Level(string board, string extra = "\"WinCondition\":\"Scores\",\"TargetScore\":1000,\"MoveLimit\":20")
+    public static string Level(string board, string extra = "\"WinCondition\":\"Scores\",\"TargetScore\":1000000,\"MoveLimit\":20")
     {
         var rows = board.Split('/').Select(r => r.Trim().Split(' ')).ToList();
         var cells = rows.Select(r => "{\"cells\":[" + string.Join(",", r.Select(Cell)) + "]}");
