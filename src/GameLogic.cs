@@ -126,12 +126,13 @@ public class GameLogic : GameLogicAbstract {
 
     /// <summary>
     /// Crystal and Removal are refused when the next item is already that kind. Chocolate needs
-    /// some chocolate on the board and no block in effect.
+    /// some chocolate on the board and no block in effect. With no item waiting only Removal on a
+    /// full board is allowed, so a full board can go on.
     /// </summary>
     public override bool IsSpellAvailable(SpellKind spell) {
         if (gameEnded)
             return false;
-        if (!nextItem.HasItem())
+        if (!nextItem.HasItem() && !(spell == SpellKind.Removal && emptyCells == 0))
             return false;
         if (TutorialInProgress())
             return false;

@@ -149,13 +149,15 @@ public class Item : MonoBehaviour
     }
 
     /// <summary>
-    /// The centre of a combo becomes the combo's result.
+    /// The centre of a combo becomes the combo's result, which counts as built; CheckCombo reports
+    /// the merge levels below it.
     /// </summary>
     public void ComboTransform(ComboResult result, float duration)
     {
         var target = cell;
         Kill();
         target.Fill(result.kind, result.super, CreationSource.Combo);
+        The.gameLogic.ProcessWinTargetOnCreate(result.kind, target.column, target.row);
     }
 
     /// <summary>

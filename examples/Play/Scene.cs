@@ -295,7 +295,7 @@ public static class Scene
             for (int column = 0; column < The.level.numberOfColumns; column++)
             {
                 var item = game.GetCell(column, row).item;
-                cells.Add(item == null ? "##" : Token(item.kind) + (item.super ? "*" : item is Plate && ((Plate)item).Occupied() ? ":" + Token(((Plate)item).storedKind) : " "));
+                cells.Add(item == null ? "##" : item is ChocolateOoze ? "Oz" + ((ChocolateOoze)item).lives : Token(item.kind) + (item.super ? "*" : item is Plate && ((Plate)item).Occupied() ? ":" + Token(((Plate)item).storedKind) : " "));
             }
             lines.Add(string.Join(" ", cells));
         }

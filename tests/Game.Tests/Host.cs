@@ -31,16 +31,28 @@ static class Host
         return "{\"isAvalable\":true,\"startItem\":\"" + kind + "\",\"lives\":" + lives + "}";
     }
 
-    public static GameLogic Start(string json, GameKind kind = GameKind.None, bool cheats = true)
+    public static GameLogic Start(string json, GameKind kind = GameKind.None, bool cheats = true, bool newPlayer = true)
     {
         Scene.Clear();
         Log.Clear();
         GlobalSetup.cheats = cheats;
         ServerLevels.admin = false;
-        The.progress = The.setup.CreateDefaultSave();
+        if (newPlayer)
+            The.progress = The.setup.CreateDefaultSave();
         Scene.BuildGame(Scene.LoadLevel(json), kind);
         Scene.Step();
         return The.gameLogic;
+    }
+
+    public static Progress Progress
+    {
+        get { return (Progress)The.progress; }
+    }
+
+    public static T Popup<T>() where T : IngamePopup
+    {
+        var popups = Object.FindObjectsOfType<T>();
+        return popups.Length > 0 ? popups[0] : null;
     }
 
     public static ItemKind At(int column, int row)
