@@ -38,8 +38,6 @@ public class BuySpellPopup : IngamePopup
         }
         Wealth.Consume(WealthType.RUBIES, price, TransactionType.Purchase);
         GlobalLogic.AddBoosterCount(spell, The.rubySetup.GetBoosterCount(spell));
-        if (IntegrationCallbacks.UpdateBoosterButton != null)
-            IntegrationCallbacks.UpdateBoosterButton.DynamicInvoke(spell);
         if (useNow)
             Use();
         else

@@ -18,9 +18,14 @@ public static class GlobalLogic
         return Progress != null && Progress.boosters.TryGetValue(spell, out count) ? count : 0;
     }
 
+    /// <summary>
+    /// The platform is told of the new count, as its booster buttons show it.
+    /// </summary>
     public static void AddBoosterCount(SpellKind spell, int delta)
     {
         Progress.boosters[spell] = GetBoosterCount(spell) + delta;
+        if (IntegrationCallbacks.UpdateBoosterButton != null)
+            IntegrationCallbacks.UpdateBoosterButton.DynamicInvoke(spell);
     }
 
     /// <summary>

@@ -306,6 +306,8 @@ public static class Scene
         lines.Add("next: " + (game.nextItem.HasItem() ? game.nextItem.GetKind().ToString() : "none")
             + " | score " + Active(ui.scorePanel.label) + " | moves " + Active(ui.movesLabel) + " | time " + Active(ui.timerLabel)
             + " | goal " + goal + " | legend " + Active(ui.legend.label));
+        lines.Add("boosters: " + string.Join(", ", UnityEngine.Object.FindObjectsOfType<BoosterButton>().Select(b => b.spell + " "
+            + (b.countPanel.gameObject.activeSelf ? b.countLabel.text : b.priceLabel.text) + (b.icon.spriteName.EndsWith("0") ? " (off)" : ""))));
         foreach (var popup in UnityEngine.Object.FindObjectsOfType<IngamePopup>())
             lines.Add("popup " + popup.name + ": " + popup.text.Replace("\n", " / "));
         return string.Join(Environment.NewLine, lines);
