@@ -126,7 +126,6 @@ public abstract class EditorGui : MonoBehaviour
         IntField("EditorMoveLimit", ref level.MoveLimit);
         IntField("EditorTimeLimit", ref level.TimeLimit);
         EditOptionCustom();
-        Board.Check();
         EditOptionsPostCustom();
     }
 
@@ -143,8 +142,12 @@ public abstract class EditorGui : MonoBehaviour
         OnPlayCustom(The.gameLogic);
     }
 
+    /// <summary>
+    /// Pads the board to its size, checks the goal, and writes the level's JSON to its file.
+    /// </summary>
     protected void save()
     {
+        Board.Check();
         if (string.IsNullOrEmpty(levelFile))
         {
             Debug.LogWarning("No level file to save to");

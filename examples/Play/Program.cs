@@ -67,8 +67,9 @@ public static class Program
                 Console.WriteLine("the level scene was quit");
                 return 0;
             }
-            if (scene == "Game" && editor != null && The.nextLevel != null && The.gameKind == GameKind.Editor && The.gameLogic == null)
+            if (mode == "edit" && The.gameKind == GameKind.Editor && The.gameLogic == null)
             {
+                mode = "play";
                 editor = null;
                 Scene.BuildGame(The.nextLevel, GameKind.Editor);
                 Scene.Step();

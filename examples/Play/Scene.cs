@@ -317,7 +317,7 @@ public static class Scene
     public static string DescribeEditor(EditorGui editor)
     {
         var level = (LevelConfig)editor.level;
-        var lines = new List<string> { "mode " + editor.currentMode };
+        var lines = new List<string> { "mode " + editor.currentMode + " | tutorial steps " + level.tutorial.Count };
         for (int row = 0; row < level.numberOfRows; row++)
             lines.Add(string.Join(" ", Enumerable.Range(0, level.numberOfColumns).Select(column =>
             {
