@@ -42,7 +42,8 @@ public static class Program
         if (file == null)
             GlobalSetup.cheats = true;
 
-        var level = Scene.LoadLevel(File.ReadAllText(file ?? Path.Combine(AppContext.BaseDirectory, "DevLevel.json")));
+        var path = file ?? Path.Combine(AppContext.BaseDirectory, "DevLevel.json");
+        var level = File.Exists(path) ? Scene.LoadLevel(File.ReadAllText(path)) : null;
         if (level == null)
         {
             Console.WriteLine("cannot read the level " + file);

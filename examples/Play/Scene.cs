@@ -233,6 +233,8 @@ public static class Scene
         roots.Add(clouds.gameObject);
         foreach (var root in roots)
             root.SetActive(true);
+        // The screen has its size: the board is scaled to the camera.
+        The.ui.ResizeScreen();
         return game;
     }
 

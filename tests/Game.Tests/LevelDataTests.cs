@@ -120,4 +120,18 @@ public class LevelDataCaseTests
         Assert.Equal(1, progress.timesFailed["FirstCampaign:4"]);
         Assert.Equal(55, ((Progress)The.setup.CreateDefaultSave()).rubies);
     }
+
+    [Fact]
+    public void TheBoardInPlayIsSavedAsALevelWithWhatIsLeft()
+    {
+        var game = Host.Start(Host.Level("Ro . / . ## "));
+        Host.Place(1, 0, ItemKind.Bush);
+
+        var saved = game.SaveLevelState();
+
+        Assert.Equal(ItemKind.Rock, saved.GetCell(0, 0).startItem);
+        Assert.Equal(ItemKind.Bush, saved.GetCell(1, 0).startItem);
+        Assert.False(saved.GetCell(1, 1).isAvalable);
+        Assert.Equal(19, saved.MoveLimit);
+    }
 }
