@@ -267,25 +267,18 @@ public abstract class EditorGui : MonoBehaviour
 
     protected void EditItemCount(string caption, List<ItemCount> items)
     {
-        GUILayout.Label(Localization.Get(caption));
-        foreach (var item in items)
-        {
-            if (GUILayout.Button("-"))
-            {
-                items.Remove(item);
-                save();
-                break;
-            }
-            EditItemCountFields(item);
-        }
-        if (GUILayout.Button("+"))
-        {
-            items.Add(new ItemCount { ItemKind = ItemKind.Grass, Count = 1 });
-            save();
-        }
+        EditList(caption, items, EditItemCountFields, () => new ItemCount { ItemKind = ItemKind.Grass, Count = 1 });
     }
 
     protected void EditItemGenerator(string caption, List<ItemGeneratorConfig> items)
+    {
+        EditList(caption, items, EditItemGeneratorFields, () => new ItemGeneratorConfig { ItemKind = ItemKind.Grass, Count = 1 });
+    }
+
+    /// <summary>
+    /// Each entry with its "-" button and fields, then "+" to add one.
+    /// </summary>
+    private void EditList<T>(string caption, List<T> items, Action<T> editFields, Func<T> create)
     {
         GUILayout.Label(Localization.Get(caption));
         foreach (var item in items)
@@ -296,11 +289,11 @@ public abstract class EditorGui : MonoBehaviour
                 save();
                 break;
             }
-            EditItemGeneratorFields(item);
+            editFields(item);
         }
         if (GUILayout.Button("+"))
         {
-            items.Add(new ItemGeneratorConfig { ItemKind = ItemKind.Grass, Count = 1 });
+            items.Add(create());
             save();
         }
     }

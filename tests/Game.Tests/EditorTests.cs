@@ -122,9 +122,13 @@ public class EditorCaseTests
         var editor = EditorTests.Open(". . ");
         EditorTests.Press("Options");
         Scene.Step(new FrameInput { typeLabel = "Rows", typeValue = "12" });
-        EditorTests.Press("DestroyAllJelly");
+        EditorTests.Press("BuildTargetItemsSomewhere");
+        EditorTests.Press("+");
+        Scene.Step(new FrameInput { typeLabel = "X", typeValue = "1" });
         Assert.Equal(9, ((LevelConfig)editor.level).numberOfRows);
-        Assert.Equal(WinCondition.DestroyAllJelly, editor.level.WinCondition);
+        Assert.Equal(WinCondition.BuildTargetItemsSomewhere, editor.level.WinCondition);
+        Assert.Equal(1, editor.level.TargetCandies[0].x);
+        Assert.Contains("\"x\":1", System.IO.File.ReadAllText(EditorTests.File));
 
         Scene.Step(new FrameInput { typeLabel = "Rows", typeValue = "1" });
         EditorTests.Press("Play");
