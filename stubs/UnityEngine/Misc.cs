@@ -23,7 +23,7 @@ namespace UnityEngine
         internal static void Log(object message, LogType type)
         {
             var text = message == null ? "Null" : message.ToString();
-            Console.WriteLine((type == LogType.Log ? "" : "[" + type.ToString().ToLowerInvariant() + "] ") + text);
+            Console.WriteLine((type == LogType.Log ? "" : "[" + type.ToString().ToLowerInvariant() + "] ") + text.Replace(Environment.NewLine, " / ").Replace("\n", " / "));
             var handler = logMessageReceived;
             if (handler != null) handler(text, string.Empty, type);
         }
