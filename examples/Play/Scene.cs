@@ -281,6 +281,18 @@ public static class Scene
         return tokens[kind];
     }
 
+    /// <summary>The cell's token: its kind, then * super, ! highlighted, an ooze's lives or a plate's kind.</summary>
+    static string Token(Item item)
+    {
+        var plate = item as Plate;
+        var ooze = item as ChocolateOoze;
+        if (ooze != null)
+            return Token(item.kind) + ooze.lives;
+        if (plate != null && plate.Occupied())
+            return Token(item.kind) + ":" + Token(plate.storedKind);
+        return Token(item.kind) + (item.super ? "*" : item.highlighted ? "!" : " ");
+    }
+
     static string Active(UILabel label)
     {
         return label != null && label.gameObject.activeInHierarchy ? label.text : "-";
@@ -297,7 +309,7 @@ public static class Scene
             for (int column = 0; column < The.level.numberOfColumns; column++)
             {
                 var item = game.GetCell(column, row).item;
-                cells.Add(item == null ? "##" : item is ChocolateOoze ? "Oz" + ((ChocolateOoze)item).lives : Token(item.kind) + (item.super ? "*" : item is Plate && ((Plate)item).Occupied() ? ":" + Token(((Plate)item).storedKind) : " "));
+                cells.Add(item == null ? "##" : Token(item));
             }
             lines.Add(string.Join(" ", cells));
         }

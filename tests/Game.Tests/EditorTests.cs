@@ -2,7 +2,8 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class EditorTests
+/// <summary>Opens levels in the example host's editor scene and presses its controls.</summary>
+static class EditorHost
 {
     public static string File;
 
@@ -33,17 +34,20 @@ public class EditorTests
         var level = LevelConfig.Deserialize(System.IO.File.ReadAllText(File), new GameObject("Saved").AddComponent<LevelConfig>());
         return level.GetCell(column, row);
     }
+}
 
+public class EditorTests
+{
     [Fact]
     public void PaintingACellSavesTheLevelFile()
     {
-        Open(". . / . Ro ");
+        EditorHost.Open(". . / . Ro ");
 
-        Press("Bush");
-        PressCell(1, 0);
+        EditorHost.Press("Bush");
+        EditorHost.PressCell(1, 0);
 
-        Assert.Equal(ItemKind.Bush, Saved(1, 0).startItem);
-        Assert.Equal(ItemKind.Rock, Saved(1, 1).startItem);
+        Assert.Equal(ItemKind.Bush, EditorHost.Saved(1, 0).startItem);
+        Assert.Equal(ItemKind.Rock, EditorHost.Saved(1, 1).startItem);
     }
 }
 
@@ -52,86 +56,86 @@ public class EditorCaseTests
     [Fact]
     public void TheAvailabilityBrushTogglesAndAKindBrushMakesTheCellAvailableAgain()
     {
-        EditorTests.Open(". . ");
+        EditorHost.Open(". . ");
 
-        EditorTests.Press("Available");
-        EditorTests.PressCell(0, 0);
-        Assert.False(EditorTests.Saved(0, 0).isAvalable);
+        EditorHost.Press("Available");
+        EditorHost.PressCell(0, 0);
+        Assert.False(EditorHost.Saved(0, 0).isAvalable);
 
-        EditorTests.Press("Castle");
-        EditorTests.PressCell(0, 0);
-        Assert.True(EditorTests.Saved(0, 0).isAvalable);
-        Assert.Equal(ItemKind.Castle, EditorTests.Saved(0, 0).startItem);
+        EditorHost.Press("Castle");
+        EditorHost.PressCell(0, 0);
+        Assert.True(EditorHost.Saved(0, 0).isAvalable);
+        Assert.Equal(ItemKind.Castle, EditorHost.Saved(0, 0).startItem);
     }
 
     [Fact]
     public void TutorialStepsAreAddedWithOneRowPerBoardRowAndTheirTogglesSaved()
     {
-        var editor = EditorTests.Open(". . . / . . . ");
-        EditorTests.Press("Tutorial");
+        var editor = EditorHost.Open(". . . / . . . ");
+        EditorHost.Press("Tutorial");
 
-        EditorTests.Press("+");
-        EditorTests.Press("+");
-        EditorTests.Press("2");
-        EditorTests.Press("can move");
-        EditorTests.Press("-");
-        EditorTests.Press("1");
-        EditorTests.Press("visible");
+        EditorHost.Press("+");
+        EditorHost.Press("+");
+        EditorHost.Press("2");
+        EditorHost.Press("can move");
+        EditorHost.Press("-");
+        EditorHost.Press("1");
+        EditorHost.Press("visible");
 
         var tutorial = ((LevelConfig)editor.level).tutorial;
         Assert.Single(tutorial);
         Assert.Equal(2, tutorial[0].rows.Count);
         Assert.Equal(3, tutorial[0].rows[1].cells.Count);
         Assert.True(tutorial[0].rows[0].cells[0].isVisible);
-        Assert.Contains("\"isVisible\":true", System.IO.File.ReadAllText(EditorTests.File));
+        Assert.Contains("\"isVisible\":true", System.IO.File.ReadAllText(EditorHost.File));
     }
 
     [Fact]
     public void TheRowButtonsRandomizeClearAndResetARow()
     {
-        EditorTests.Open("Ro ## / . . ");
-        EditorTests.Press("Shift");
+        EditorHost.Open("Ro ## / . . ");
+        EditorHost.Press("Shift");
 
-        EditorTests.Press("R");
-        Assert.Equal(ItemKind.Grass, EditorTests.Saved(1, 0).startItem);
-        Assert.True(EditorTests.Saved(1, 0).isAvalable);
-        EditorTests.Press("C");
-        Assert.Equal(ItemKind.None, EditorTests.Saved(0, 0).startItem);
+        EditorHost.Press("R");
+        Assert.Equal(ItemKind.Grass, EditorHost.Saved(1, 0).startItem);
+        Assert.True(EditorHost.Saved(1, 0).isAvalable);
+        EditorHost.Press("C");
+        Assert.Equal(ItemKind.None, EditorHost.Saved(0, 0).startItem);
 
-        EditorTests.Press("Down");
-        Assert.Equal(ItemKind.None, EditorTests.Saved(0, 1).startItem);
+        EditorHost.Press("Down");
+        Assert.Equal(ItemKind.None, EditorHost.Saved(0, 1).startItem);
     }
 
     [Fact]
     public void NewMakesANineByNineEmptyLevel()
     {
-        var editor = EditorTests.Open(". ");
+        var editor = EditorHost.Open(". ");
 
-        EditorTests.Press("New");
+        EditorHost.Press("New");
 
         var level = (LevelConfig)editor.level;
         Assert.Equal(9, level.numberOfRows);
         Assert.Equal(9, level.rows.Count);
         Assert.All(level.rows, row => Assert.Equal(9, row.cells.Count));
-        Assert.Equal(ItemKind.None, EditorTests.Saved(8, 8).startItem);
+        Assert.Equal(ItemKind.None, EditorHost.Saved(8, 8).startItem);
     }
 
     [Fact]
     public void OptionsClampTheSizeAndPlayStartsTheGameOnTheLevel()
     {
-        var editor = EditorTests.Open(". . ");
-        EditorTests.Press("Options");
+        var editor = EditorHost.Open(". . ");
+        EditorHost.Press("Options");
         Scene.Step(new FrameInput { typeLabel = "Rows", typeValue = "12" });
-        EditorTests.Press("BuildTargetItemsSomewhere");
-        EditorTests.Press("+");
+        EditorHost.Press("BuildTargetItemsSomewhere");
+        EditorHost.Press("+");
         Scene.Step(new FrameInput { typeLabel = "X", typeValue = "1" });
         Assert.Equal(9, ((LevelConfig)editor.level).numberOfRows);
         Assert.Equal(WinCondition.BuildTargetItemsSomewhere, editor.level.WinCondition);
         Assert.Equal(1, editor.level.TargetCandies[0].x);
-        Assert.Contains("\"x\":1", System.IO.File.ReadAllText(EditorTests.File));
+        Assert.Contains("\"x\":1", System.IO.File.ReadAllText(EditorHost.File));
 
         Scene.Step(new FrameInput { typeLabel = "Rows", typeValue = "1" });
-        EditorTests.Press("Play");
+        EditorHost.Press("Play");
         Scene.BuildGame(The.nextLevel, The.gameKind);
         Scene.Step();
 
