@@ -10,7 +10,7 @@ public class NextItem : MonoBehaviour
 
     private ItemKind kind = ItemKind.None;
     private Vector3 home;
-    private bool selected;
+    public bool selected;
 
     void Awake()
     {

@@ -317,7 +317,7 @@ public static class Scene
         var goals = new UILabel[] { ui.scoresPanel.count, ui.destroyAllJellyPanel.count, ui.destroyAllChocolatePanel.count, ui.destroyAllOozePanel.count };
         var goal = goals.Select(Active).FirstOrDefault(text => text != "-")
             ?? string.Join(", ", UnityEngine.Object.FindObjectsOfType<TargetItem>().Where(t => t.itemCount != null).Select(t => t.itemCount.ItemKind + " " + t.count.text));
-        lines.Add("next: " + (game.nextItem.HasItem() ? game.nextItem.GetKind().ToString() : "none")
+        lines.Add("next: " + (game.nextItem.HasItem() ? game.nextItem.GetKind() + (game.nextItem.selected ? " (held)" : "") : "none")
             + " | score " + Active(ui.scorePanel.label) + " | moves " + Active(ui.movesLabel) + " | time " + Active(ui.timerLabel)
             + " | goal " + goal + " | legend " + Active(ui.legend.label));
         lines.Add("boosters: " + string.Join(", ", UnityEngine.Object.FindObjectsOfType<BoosterButton>().Select(b => b.spell + " "

@@ -75,7 +75,7 @@ namespace UnityEngine
             return messages[key] = m;
         }
 
-        static void Send(MonoBehaviour mb, string message)
+        internal static void Send(MonoBehaviour mb, string message)
         {
             var m = FindMessage(mb.GetType(), message);
             if (m == null) return;

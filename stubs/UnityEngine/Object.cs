@@ -140,10 +140,7 @@ namespace UnityEngine
         public void SendMessage(string methodName)
         {
             foreach (var c in components.OfType<MonoBehaviour>().ToList())
-            {
-                var m = Engine.FindMessage(c.GetType(), methodName);
-                if (m != null && !c.destroyed) m.Invoke(c, null);
-            }
+                if (!c.destroyed) Engine.Send(c, methodName);
         }
 
         public static GameObject Find(string name)
