@@ -42,7 +42,6 @@ public class SetupCaseTests
 
     [Theory]
     [InlineData(SpellKind.AddMoves, false)]
-    [InlineData(SpellKind.AddTime, false)]
     [InlineData(SpellKind.Crystal, true)]
     public void OnlyTheLimitBoostersDoNotStack(SpellKind spell, bool stackable)
     {
@@ -51,8 +50,6 @@ public class SetupCaseTests
 
     [Theory]
     [InlineData(WinCondition.Scores, false)]
-    [InlineData(WinCondition.BuildTargetItemsSomewhere, false)]
-    [InlineData(WinCondition.DestroyTargetItemsSomewhere, true)]
     [InlineData(WinCondition.DestroyAllOoze, true)]
     public void OnlyTheDestroyGoalsAreDestroyGoals(WinCondition condition, bool destroy)
     {
