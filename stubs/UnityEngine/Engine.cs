@@ -26,10 +26,7 @@ namespace UnityEngine
         internal static readonly List<Object> pendingDestroy = new List<Object>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly Dictionary<string, MethodInfo> messages = new Dictionary<string, MethodInfo>();
-        static int lastOrder;
         internal static int frameCount;
-
-        internal static int NextOrder() { return ++lastOrder; }
 
         public static void Step(float deltaTime, FrameInput input = null)
         {

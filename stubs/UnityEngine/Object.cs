@@ -11,7 +11,6 @@ namespace UnityEngine
     public class Object
     {
         internal bool destroyed;
-        internal readonly int order = Engine.NextOrder();
 
         public virtual string name { get; set; }
 
@@ -95,8 +94,6 @@ namespace UnityEngine
             Engine.objects.Add(this);
         }
 
-        public GameObject() : this("New Game Object") { }
-
         public Transform transform { get { return (Transform)components[0]; } }
         public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return active; } }
@@ -166,9 +163,6 @@ namespace UnityEngine
                 if (value != null) value.children.Add(this);
             }
         }
-
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
 
         public Vector3 lossyScale
         {
