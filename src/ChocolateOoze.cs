@@ -43,6 +43,8 @@ public class ChocolateOoze : Chocolate
 
         The.gameLogic.OnChocolateKilled(kind);
 		The.gameLogic.oozeCount--;
+		// Chocolate.OnClick lowers chocolateCount, which never counted this ooze, so it is given back.
+		The.gameLogic.chocolateCount++;
 		return base.OnClick();
     }
 

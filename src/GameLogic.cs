@@ -126,13 +126,14 @@ public class GameLogic : GameLogicAbstract {
 
     /// <summary>
     /// Crystal and Removal are refused when the next item is already that kind. Chocolate needs
-    /// some chocolate on the board and no block in effect. With no item waiting only Removal on a
-    /// full board is allowed, so a full board can go on.
+    /// some chocolate on the board and no block in effect. With no item waiting only Removal,
+    /// AddMoves and AddTime on a full board are allowed, so a full board can go on and a limit that
+    /// ran out on the move that filled it can be raised.
     /// </summary>
     public override bool IsSpellAvailable(SpellKind spell) {
         if (gameEnded)
             return false;
-        if (!nextItem.HasItem() && !(spell == SpellKind.Removal && emptyCells == 0))
+        if (!nextItem.HasItem() && !(emptyCells == 0 && (spell == SpellKind.Removal || spell == SpellKind.AddMoves || spell == SpellKind.AddTime)))
             return false;
         if (TutorialInProgress())
             return false;
@@ -1486,9 +1487,8 @@ public class GameLogic : GameLogicAbstract {
         for (var kind = ItemKind.Mansion; kind > ItemKind.None; kind--) {
             var combo = new List<Cell>();
             if (CheckCombo(cell, kind, combo)) {
-                result.super = combo.Count >= superComboSize;
-                // A group made only of crystals yields Grass. Any real item in it yields that
-                // kind's upgrade and turns this crystal into the matched kind.
+                // A group made only of crystals yields Grass, which is never super. Any real item
+                // in it yields that kind's upgrade and turns this crystal into the matched kind.
                 result.kind = ItemKind.Grass;
                 foreach (var comboCell in combo) {
                     if (comboCell.item.kind != ItemKind.Crystal) {
@@ -1496,6 +1496,7 @@ public class GameLogic : GameLogicAbstract {
                         break;
                     }
                 }
+                result.super = combo.Count >= superComboSize && ItemKindHelper.CanBeSuper(result.kind);
                 if (!check && result.kind != ItemKind.Grass) {
                     cell.item.kind = ItemKindHelper.GetDowngrade(result.kind);
                 }

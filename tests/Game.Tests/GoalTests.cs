@@ -106,6 +106,20 @@ public class GoalCaseTests
     }
 
     [Fact]
+    public void MovesBoughtOnTheMoveThatFillsTheBoardAreAddedAndRemovalIsOfferedNext()
+    {
+        var game = Host.Start(Host.Level(". Ro ", "\"WinCondition\":\"Scores\",\"TargetScore\":1000,\"MoveLimit\":1"));
+        Host.Place(0, 0, ItemKind.Rock);
+
+        Host.Popup<BuySpellPopup>().Buy();
+        Scene.Step();
+
+        Assert.False(game.gameFinished);
+        Assert.Equal(10, game.MovesLeft);
+        Assert.Equal(SpellKind.Removal, Host.Popup<BuySpellPopup>().spell);
+    }
+
+    [Fact]
     public void AHeldBoosterIsOfferedForUseAndUsingItGoesOn()
     {
         var game = Host.Start(Host.Level(". . . ", "\"WinCondition\":\"Scores\",\"TargetScore\":1000,\"MoveLimit\":1"));

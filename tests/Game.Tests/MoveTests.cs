@@ -64,6 +64,19 @@ public class MoveCaseTests
     }
 
     [Fact]
+    public void FourCrystalsAloneMakeGrassThatIsNeverSuper()
+    {
+        var game = Host.Start(Host.Level("Cr Cr . Cr "));
+        int score = game.score;
+
+        Host.Place(2, 0, ItemKind.Crystal);
+
+        Assert.Equal(ItemKind.Grass, Host.At(2, 0));
+        Assert.False(The.gameLogic.GetCell(2, 0).item.super);
+        Assert.Equal(score + 10, game.score);
+    }
+
+    [Fact]
     public void TheMovePresetComesFirstAndRandomFallsBackToTheGenerator()
     {
         Host.Start(Host.Level("Ro . . . ", "\"WinCondition\":\"Scores\",\"TargetScore\":1000,"

@@ -98,6 +98,20 @@ public class ObstacleCaseTests
     }
 
     [Fact]
+    public void RemovingAnOozeLeavesTheChocolateGoal()
+    {
+        var game = Host.Start(Host.Level("Ch Ro Oz1 . ", "\"WinCondition\":\"DestroyAllChocolate\",\"MoveLimit\":20"));
+
+        Host.Place(2, 0, ItemKind.Removal);
+        Scene.Wait(2);
+
+        Assert.Equal(ItemKind.None, Host.At(2, 0));
+        Assert.Equal(0, game.oozeCount);
+        Assert.Equal(1, game.chocolateCount);
+        Assert.False(game.gameFinished);
+    }
+
+    [Fact]
     public void DoubleJellyNeedsTwoCombosBeside()
     {
         var game = Host.Start(Host.Level("Gr Gr . J2 "));
