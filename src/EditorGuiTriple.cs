@@ -467,6 +467,9 @@ public class EditorGuiTriple : EditorGui
         level = level1;
         // level2 is null when the level isn't a LevelConfig.
         level2 = level1 as LevelConfig;
+        // The board is padded as play pads it before a level starts, so every cell it draws is there.
+        if (level2 != null)
+            level2.Check();
     }
 
     protected override void OnPlayCustom(GameLogicAbstract gl)

@@ -85,11 +85,11 @@ public static class Program
         Console.WriteLine(editor != null ? Scene.DescribeEditor(editor) : Scene.Describe());
     }
 
-    static void Run(string[] c)
+    internal static void Run(string[] c)
     {
         if (c.Length == 0)
             return;
-        int a, b;
+        int a, b, n;
         float seconds;
         KeyCode key;
         switch (c[0])
@@ -116,15 +116,27 @@ public static class Program
                 Scene.Wait(seconds);
                 return;
             case "press" when c.Length >= 2:
-                Scene.Step(new FrameInput { press = string.Join(" ", c.Skip(1)) });
+                Scene.Step(new FrameInput { press = Named(c.Skip(1), out n), index = n });
                 return;
             case "at" when c.Length == 3 && int.TryParse(c[1], out a) && int.TryParse(c[2], out b):
                 Scene.Step(new FrameInput { at = new Vector2(a, b) });
                 return;
             case "type" when c.Length >= 3:
-                Scene.Step(new FrameInput { typeLabel = string.Join(" ", c.Skip(1).Take(c.Length - 2)), typeValue = c[c.Length - 1] });
+                Scene.Step(new FrameInput { typeLabel = Named(c.Skip(1).Take(c.Length - 2), out n), index = n, typeValue = c[c.Length - 1] });
                 return;
         }
         Console.WriteLine("unknown command: " + string.Join(" ", c));
+    }
+
+    /// <summary>The words joined; a last word "#N" is not part of them but picks the N-th control (else 1).</summary>
+    static string Named(IEnumerable<string> words, out int index)
+    {
+        var list = words.ToList();
+        var last = list[list.Count - 1];
+        if (list.Count > 1 && last.StartsWith("#") && int.TryParse(last.Substring(1), out index))
+            list.RemoveAt(list.Count - 1);
+        else
+            index = 1;
+        return string.Join(" ", list);
     }
 }

@@ -17,6 +17,8 @@ namespace UnityEngine
         public string press;
         public Vector2? at;
         public string typeLabel, typeValue;
+        // Which control with the pressed text or typed label, counted from 1 in drawing order.
+        public int index = 1;
     }
 
     public static class Engine

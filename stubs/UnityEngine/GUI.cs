@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): immediate-mode GUI with nothing drawn. The host
 // presses a button, toggle or selection-grid entry by its text or a point, and types into the text
-// field drawn after a given label (FrameInput); each press is taken by the first control it fits.
+// field drawn after a given label (FrameInput); the N-th control with that text or label in the
+// frame's drawing order takes it (FrameInput.index), and a point goes to the first control it fits.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -15,8 +16,9 @@ namespace UnityEngine
     {
         static FrameInput frame = new FrameInput();
         static bool taken, typed;
+        static int pressed, labelled;
         static readonly Stack<Vector2> offsets = new Stack<Vector2>();
-        internal static string lastLabel;
+        static string lastLabel;
 
         public static Color backgroundColor { get; set; }
 
@@ -24,6 +26,7 @@ namespace UnityEngine
         {
             frame = input;
             taken = typed = false;
+            pressed = labelled = 0;
             offsets.Clear();
             lastLabel = null;
         }
@@ -31,7 +34,7 @@ namespace UnityEngine
         internal static bool Pressed(string text, Rect? rect)
         {
             if (taken) return false;
-            bool hit = frame.press != null && frame.press == text;
+            bool hit = frame.press != null && frame.press == text && ++pressed == frame.index;
             if (!hit && rect != null && frame.at != null)
             {
                 var o = offsets.Count > 0 ? offsets.Peek() : new Vector2();
@@ -44,9 +47,15 @@ namespace UnityEngine
 
         internal static string Typed(string text)
         {
-            if (typed || frame.typeLabel == null || frame.typeLabel != lastLabel) return text;
+            if (typed || frame.typeLabel == null || frame.typeLabel != lastLabel || labelled != frame.index) return text;
             typed = true;
             return frame.typeValue;
+        }
+
+        internal static void Labelled(string text)
+        {
+            lastLabel = text;
+            if (text == frame.typeLabel) labelled++;
         }
 
         public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect)
@@ -73,7 +82,7 @@ namespace UnityEngine
         public static void EndHorizontal() { }
         public static void FlexibleSpace() { }
 
-        public static void Label(string text) { GUI.lastLabel = text; }
+        public static void Label(string text) { GUI.Labelled(text); }
 
         public static bool Button(string text) { return GUI.Pressed(text, null); }
 

@@ -7,12 +7,12 @@ static class EditorHost
 {
     public static string File;
 
-    public static EditorGui Open(string board)
+    public static EditorGui Open(string board, string json = null)
     {
         Scene.Clear();
         ServerLevels.admin = true;
         File = Path.GetTempFileName();
-        System.IO.File.WriteAllText(File, Host.Level(board));
+        System.IO.File.WriteAllText(File, json ?? Host.Level(board));
         var editor = Scene.BuildEditor(Scene.LoadLevel(System.IO.File.ReadAllText(File)), File);
         Scene.Step();
         return editor;
@@ -142,5 +142,33 @@ public class EditorCaseTests
         Assert.Equal(GameKind.Editor, The.gameKind);
         Assert.Equal(2, The.level.numberOfColumns);
         Assert.True(The.gameLogic.gameStarted);
+    }
+
+    [Fact]
+    public void ANumberAfterTheTextOrLabelPicksWhichPlusOrFieldOfOptions()
+    {
+        var editor = EditorHost.Open(". . ");
+
+        foreach (var command in new[] { "press Options", "press + #2", "press + #2", "type Offset #2 5", "press + #3", "type Kind #3 Tree" })
+            Program.Run(command.Split(' '));
+
+        var level = (LevelConfig)editor.level;
+        Assert.Empty(level.TargetCandies);
+        Assert.Equal(new[] { 0, 5 }, level.ItemGenerator.ConvertAll(item => item.Offset));
+        Assert.Equal(ItemKind.Tree, Assert.Single(level.movePreset).ItemKind);
+        Assert.Contains("\"Offset\":5", System.IO.File.ReadAllText(EditorHost.File));
+    }
+
+    [Fact]
+    public void ALevelWithMissingRowsIsPaddedWhenTheEditorTakesIt()
+    {
+        var editor = EditorHost.Open(null, "{\"numberOfColumns\":3,\"numberOfRows\":2,\"offsetX\":1,\"offsetY\":1,\"Index\":1,\"WinCondition\":\"Scores\",\"TargetScore\":100}");
+
+        EditorHost.Press("Bush");
+        EditorHost.PressCell(0, 0);
+
+        Assert.Equal(ItemKind.Bush, EditorHost.Saved(0, 0).startItem);
+        Assert.Equal(3, ((LevelConfig)editor.level).rows.Count);
+        Assert.All(((LevelConfig)editor.level).rows, row => Assert.Equal(4, row.cells.Count));
     }
 }
