@@ -1489,9 +1489,10 @@ public class GameLogic : GameLogicAbstract {
             if (CheckCombo(cell, kind, combo)) {
                 // A group made only of crystals yields Grass, which is never super. Any real item
                 // in it yields that kind's upgrade and turns this crystal into the matched kind.
+                // The cell itself is the crystal being placed, even when a preview holds it empty.
                 result.kind = ItemKind.Grass;
                 foreach (var comboCell in combo) {
-                    if (comboCell.item.kind != ItemKind.Crystal) {
+                    if (comboCell != cell && comboCell.item.kind != ItemKind.Crystal) {
                         result.kind = ItemKindHelper.GetUpgrade(kind);
                         break;
                     }

@@ -327,13 +327,17 @@ public static class Scene
         return string.Join(Environment.NewLine, lines);
     }
 
-    /// <summary>The level's grid as the editor holds it, offset rows and columns included, and the editor's mode.</summary>
+    /// <summary>The level's grid as the editor draws it, and the editor's mode.</summary>
     public static string DescribeEditor(EditorGui editor)
     {
         var level = (LevelConfig)editor.level;
         var lines = new List<string> { "mode " + editor.currentMode + " | tutorial steps " + level.tutorial.Count };
-        foreach (var row in level.rows)
-            lines.Add(string.Join(" ", row.cells.Select(cell => cell.isAvalable ? Token(cell.startItem) : "##")));
+        for (int row = 0; row < level.numberOfRows; row++)
+            lines.Add(string.Join(" ", Enumerable.Range(0, level.numberOfColumns).Select(column =>
+            {
+                var cell = level.GetCell(column, row);
+                return cell.isAvalable ? Token(cell.startItem) : "##";
+            })));
         return string.Join(Environment.NewLine, lines);
     }
 }

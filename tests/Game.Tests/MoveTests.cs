@@ -77,6 +77,17 @@ public class MoveCaseTests
     }
 
     [Fact]
+    public void ThePreviewOfACrystalOnlyGroupShowsGrass()
+    {
+        var game = Host.Start(Host.Level("Cr . Cr / . Cr . "));
+        game.SetNextItem(ItemKind.Crystal);
+
+        Scene.Click(1, 0);
+
+        Assert.EndsWith("Crystal + Crystal + Crystal + Crystal = Grass", The.ui.legend.label.text);
+    }
+
+    [Fact]
     public void TheMovePresetComesFirstAndRandomFallsBackToTheGenerator()
     {
         Host.Start(Host.Level("Ro . . . ", "\"WinCondition\":\"Scores\",\"TargetScore\":1000,"
