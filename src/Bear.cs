@@ -28,13 +28,14 @@ public class Bear : NormalItem
         targetCell.item.Kill(); // кошка съела %)
 
         SetCell(targetCell, true);
+        // Marked first, so the bears that recount below don't take this one as depending.
+        alreadyMoved = true;
 
         // The vacated cell is now empty, so neighbouring bears must recount their free neighbours.
         foreach (var bear in dependingBears)
         {
             bear.CalculateState();
         }
-        alreadyMoved = true;
 
         return dependingBears.Count > 0; // был ли вызван рекурсивный вызов MoveTo
     }

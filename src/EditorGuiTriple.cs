@@ -420,6 +420,7 @@ public class EditorGuiTriple : EditorGui
             {
                 items.Remove(candy);
                 save();
+                GUILayout.EndHorizontal();
                 break;
             }
             IntField("Count", ref candy.Count);

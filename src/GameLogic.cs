@@ -707,7 +707,7 @@ public class GameLogic : GameLogicAbstract {
 
         The.ui.SetWinCondition(The.level.WinCondition);
 
-        bool proceed = true;
+        bool proceed = false;
         // proceed is true only when a tutorial popup was shown. Otherwise the game starts when the
         // mission popup closes, and dev and editor runs skip that popup.
         if (The.config.HasFlag(Flag.SHOW_TUTORIAL)) {

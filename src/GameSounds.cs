@@ -150,10 +150,10 @@ public class GameSounds : MonoBehaviour
     }
 
 	/// <summary>
-	/// This list is static, so it is shared by every GameSounds instance. It holds at most one
-	/// entry per type, because a repeat request reuses the existing entry.
+	/// Each GameSounds keeps its own list, since its sources go with it when its scene ends. It
+	/// holds at most one entry per type, because a repeat request reuses the existing entry.
 	/// </summary>
-	static List<RepeatableSound> repeatable = new List<RepeatableSound>();
+	List<RepeatableSound> repeatable = new List<RepeatableSound>();
 	public  void PlayRepeatable(SoundType type)
 	{
 		// An existing loop is resumed if stopped or paused. If it is already playing it is left

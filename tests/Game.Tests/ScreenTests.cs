@@ -76,6 +76,24 @@ public class ScreenCaseTests
     }
 
     [Fact]
+    public void WithoutTheTutorialFlagACampaignLevelStartsWhenItsMissionPopupCloses()
+    {
+        The.config.flags.Clear();
+        try
+        {
+            var game = Host.Start(Host.Level(". . . ", "\"Campaign\":\"FirstCampaign\",\"Index\":3,\"WinCondition\":\"Scores\",\"TargetScore\":10,\"MoveLimit\":1"), GameKind.Campaign, cheats: false);
+            Assert.False(game.gameStarted);
+            Scene.Wait(1.1f);
+            Host.Popup<MissionPopup>().Close();
+            Assert.True(game.gameStarted);
+        }
+        finally
+        {
+            The.config.flags.Add(Flag.SHOW_TUTORIAL);
+        }
+    }
+
+    [Fact]
     public void SoundsArePlayedByKindAndLoopsCanBePausedAndStopped()
     {
         Host.Start(Host.Level("Be . Ro / . . . "));
@@ -90,6 +108,18 @@ public class ScreenCaseTests
 
         Assert.Equal(new[] { "sound: prePlant", "sound: appearGrass", "sound: bearMovement", "sound: destroyRock", "sound: bearMovement", "sound: combo", "Pause", "Stop" },
             Host.Log.Where(line => line.StartsWith("sound") || line == "Pause" || line == "Stop").ToArray());
+    }
+
+    [Fact]
+    public void ALoopPlaysAgainAfterTheLevelSceneIsLoadedAgain()
+    {
+        Host.Start(Host.Level(". "));
+        GameSounds.instance.PlayRepeatable(GameSounds.SoundType.Combo);
+        Host.Start(Host.Level(". "));
+
+        GameSounds.instance.PlayRepeatable(GameSounds.SoundType.Combo);
+
+        Assert.Contains("sound: combo", Host.Log);
     }
 
     [Fact]
