@@ -487,7 +487,7 @@ public class LevelConfig : LevelConfigBoard
 		{
 			Debug.LogWarning(id + ": rows.Count < numberOfRows - Adding missing rows");
 			
-			int rowsToAdd = (int)(numberOfRows + offsetY) - rows.Count;
+			int rowsToAdd = numberOfRows + offsetY - rows.Count;
 			for(int i = 0; i < rowsToAdd; i++)
 			{
 				rows.Add(new Row() { cells = new List<CellConfig>() });
@@ -502,7 +502,7 @@ public class LevelConfig : LevelConfigBoard
 			{
 				Debug.LogWarning(id + ": rows[].cells.Count < numberOfColumns - Adding missing columns");
 				
-				int cellsToAdd = (int)(numberOfColumns + offsetX) - row.cells.Count;
+				int cellsToAdd = numberOfColumns + offsetX - row.cells.Count;
 				for(int i = 0; i < cellsToAdd; i++)
 				{
 					row.cells.Add(GetDefaultCell());

@@ -4,13 +4,13 @@ public class ScoresPanel : TargetItem {
 	public UILabel score;
 
 	public override void SetNewCount() {
-		newCount = (int)The.gameLogic.score;
+		newCount = The.gameLogic.score;
 	}
 
 	public override void SyncLabels() {
 		if (score != null) {
 			// The label reads the live score over the level's target, e.g. "150/300".
-			ScorePanel.SetScore(score, (int) The.gameLogic.score, "{0}/" + The.level.TargetScore);
+			ScorePanel.SetScore(score, The.gameLogic.score, "{0}/" + The.level.TargetScore);
 
 			// currentCount comes from the base item counter; zero or less picks the zero colour.
 			if (currentCount <= 0) {
@@ -21,7 +21,7 @@ public class ScoresPanel : TargetItem {
 		}
 
 		if (count != null) {
-			ScorePanel.SetScore(count, (int) The.gameLogic.score, "{0}/" + The.level.TargetScore);
+			ScorePanel.SetScore(count, The.gameLogic.score, "{0}/" + The.level.TargetScore);
 
 			if (currentCount <= 0) {
 				count.color = colorZero;

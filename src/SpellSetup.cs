@@ -2,12 +2,11 @@ public class SpellSetup : SpellSetupAbstract
 {
 	public SpellSetup()
 	{
-		// Campaigns are keyed by cast integers. Each spell maps to 0 in campaign 0 and 1 in
-		// campaign 1.
+		// Each spell maps to 0 in Campaign.None and 1 in FirstCampaign.
 		AvailableSpells = new DictionaryFixed<Campaign, DictionaryFixed<SpellKind, int>>
 		{
 			{
-				(Campaign)0, new DictionaryFixed<SpellKind, int>
+				Campaign.None, new DictionaryFixed<SpellKind, int>
 				{
 					{SpellKind.AddMoves, 0},
 					{SpellKind.AddTime, 0},
@@ -17,7 +16,7 @@ public class SpellSetup : SpellSetupAbstract
 				}
 			},
 			{
-				(Campaign)1, new DictionaryFixed<SpellKind, int>
+				Campaign.FirstCampaign, new DictionaryFixed<SpellKind, int>
 				{
 					{SpellKind.AddMoves, 1},
 					{SpellKind.AddTime, 1},
