@@ -11,15 +11,13 @@ public class CampaignSetup : CampaignSetupAbstract
 
     public CampaignSetup()
     {
-        var campaigns = new DictionaryFixed<Campaign, CampaignConfig>();
+        campaigns = new DictionaryFixed<Campaign, CampaignConfig>();
 
         campaigns.Add(Campaign.FirstCampaign, new CampaignConfig
         {
             Campaign = Campaign.FirstCampaign,
             Requirements = new List<Campaign>()
         });
-
-        this.campaigns = campaigns;
     }
 
     /// <summary>

@@ -200,16 +200,12 @@ public class Cell
 
     public int GetEstimatedScore()
     {
-        int cellValue = row;
-        
-        return cellValue;
+        return row;
     }
                                             
     public int GetNeighbourEstimatedScore()
     {
-        int cellValue = 0;
-
-        return cellValue;
+        return 0;
     }
 
     // завопить чтобы прийти сюда

@@ -465,8 +465,7 @@ public class LevelConfig : LevelConfigBoard
 
 	public override string GetStructureHash()
 	{
-		System.Text.StringBuilder targetSB = new System.Text.StringBuilder();
-		return targetSB.ToString();
+		return string.Empty;
 	}
 	#endregion
 	
