@@ -38,7 +38,7 @@ public abstract class EditorGui : MonoBehaviour
     protected abstract Section currentSection { get; }
     public abstract int MaxNumberOfColumns { get; }
 
-    protected abstract void FillBushes();
+    protected abstract void FillBrushes();
     public abstract List<ItemKind> GetAllowedItemKindsForTarget();
     protected abstract List<LevelEditorMode> GetAllowedEditorModes();
     protected abstract void DrawMainButtons();
@@ -51,7 +51,7 @@ public abstract class EditorGui : MonoBehaviour
     protected abstract bool HasColor(ItemKind kind);
     protected abstract void EditOptionsPostCustom();
     public abstract LevelConfigAbstract CreateNewLevel(int rows = 9, int columns = 9);
-    public abstract void OnLevelChanged(LevelConfigAbstract level1);
+    public abstract void OnLevelChanged(LevelConfigAbstract newLevel);
     protected abstract void OnPlayCustom(GameLogicAbstract gl);
     protected abstract Texture2D CustomGetTexture2D(GameObject gameObject);
 
@@ -70,7 +70,7 @@ public abstract class EditorGui : MonoBehaviour
         if (brushes == null)
         {
             prefabs = GamePrefabs.instance;
-            FillBushes();
+            FillBrushes();
         }
         GUILayout.BeginHorizontal();
         if (GUILayout.Button("New"))

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// Level editor for rectangular grids; every row has level2.numberOfColumns cells.
+/// Level editor for rectangular grids; every row has levelConfig.numberOfColumns cells.
 /// </summary>
 public class EditorGuiTriple : EditorGui
 {
@@ -18,7 +18,7 @@ public class EditorGuiTriple : EditorGui
 		}
 	}
 
-    protected override void FillBushes()
+    protected override void FillBrushes()
     {
         List<GUIContent> items = new List<GUIContent>();
         brushKinds = new List<BrushKind>();
@@ -50,8 +50,8 @@ public class EditorGuiTriple : EditorGui
 	    }
         if (ServerLevels.admin)
         {
-            var kinds2 = new List<ItemKind>();
-            foreach (var kind in kinds2)
+            var kindsWithColors = new List<ItemKind>();
+            foreach (var kind in kindsWithColors)
             {
                 foreach (ColorKind colorKind in Enum.GetValues(typeof(ColorKind)))
                 {
@@ -121,9 +121,9 @@ public class EditorGuiTriple : EditorGui
     protected override void DrawTutorialHeader()
     {
         // Levels saved without tutorial steps get an empty list, so "+" and Count work.
-        if (level2.tutorial == null)
+        if (levelConfig.tutorial == null)
         {
-            level2.tutorial = new List<TutorialStep>();
+            levelConfig.tutorial = new List<TutorialStep>();
         }
         GUILayout.BeginHorizontal();
         if (GUILayout.Button("+"))
@@ -143,21 +143,21 @@ public class EditorGuiTriple : EditorGui
                 }
                 step.rows.Add(row);
             }
-            level2.tutorial.Add(step);
+            levelConfig.tutorial.Add(step);
         }
         if (GUILayout.Button("-"))
         {
-            if (level2.tutorial.Count > 0)
+            if (levelConfig.tutorial.Count > 0)
             {
-                level2.tutorial.RemoveAt(level2.tutorial.Count - 1);
+                levelConfig.tutorial.RemoveAt(levelConfig.tutorial.Count - 1);
             }
         }
         // Labels are rebuilt only when the step count changes; they are 1-based, e.g. three steps
         // give "1", "2", "3".
-        if (this.tutorialNames == null || this.tutorialNames.Length != level2.tutorial.Count)
+        if (this.tutorialNames == null || this.tutorialNames.Length != levelConfig.tutorial.Count)
         {
-            this.tutorialNames = new string[level2.tutorial.Count];
-            for (int i = 0; i < level2.tutorial.Count; i++)
+            this.tutorialNames = new string[levelConfig.tutorial.Count];
+            for (int i = 0; i < levelConfig.tutorial.Count; i++)
             {
                 tutorialNames[i] = String.Format("{0}", i+1);
             }
@@ -196,13 +196,13 @@ public class EditorGuiTriple : EditorGui
 	{
 		get
 		{
-		    return level2.numberOfColumns;
+		    return levelConfig.numberOfColumns;
 		}
 	}
 
     protected override int GetNumberOfColumnsForRow(int row)
     {
-        return level2.numberOfColumns;
+        return levelConfig.numberOfColumns;
     }
 
     protected override void EditCells(Vector2 rectSize, int headerSize)
@@ -229,7 +229,7 @@ public class EditorGuiTriple : EditorGui
                 0,
                 0,
                 MaxNumberOfColumns * cellSize,
-                level2.numberOfRows * cellSize
+                levelConfig.numberOfRows * cellSize
 			));
         }
         else
@@ -247,14 +247,14 @@ public class EditorGuiTriple : EditorGui
 					0,
 					0,
 					(MaxNumberOfColumns + 1.5f) * cellSize + 10 + paletteWidth,
-                    level2.numberOfRows * cellSize
+                    levelConfig.numberOfRows * cellSize
 			   ));
         }
         if (currentMode == LevelEditorMode.Shift)
         {
             ShiftButtons(cellSize);
         }
-        for (int y = 0; y < level2.numberOfRows; y++)
+        for (int y = 0; y < levelConfig.numberOfRows; y++)
 		{
 		    var numberOfColumnsForRow = GetNumberOfColumnsForRow(y);
             if (currentMode == LevelEditorMode.Shift)
@@ -263,7 +263,7 @@ public class EditorGuiTriple : EditorGui
             }
             for (int x = 0; x < numberOfColumnsForRow; x++)
 			{
-                var cell = level2.GetCell(x, y);
+                var cell = levelConfig.GetCell(x, y);
                 
                 var left = x*cellSize;
                 var top = y*cellSize;
@@ -316,10 +316,10 @@ public class EditorGuiTriple : EditorGui
         var toggleRect = new Rect(left, top, cellSize, 15);
         // GUI.Toggle returns its state every frame, so the level is saved only when the value
         // actually flips.
-        var b1 = GUI.Toggle(toggleRect, cell.isAvalable, Localization.Get("CellToggle"));
-        if (cell.isAvalable != b1)
+        var isAvailable = GUI.Toggle(toggleRect, cell.isAvalable, Localization.Get("CellToggle"));
+        if (cell.isAvalable != isAvailable)
         {
-            cell.isAvalable = b1;
+            cell.isAvalable = isAvailable;
             save();
         }
     }
@@ -329,24 +329,24 @@ public class EditorGuiTriple : EditorGui
         GUI.backgroundColor = originalColor;
         // Steps made before a grid resize may have fewer rows or cells, so out-of-range cells are
         // skipped.
-        if (tutorialStep < level2.tutorial.Count && level2.tutorial[tutorialStep].rows.Count > y && level2.tutorial[tutorialStep].rows[y].cells.Count > x)
+        if (tutorialStep < levelConfig.tutorial.Count && levelConfig.tutorial[tutorialStep].rows.Count > y && levelConfig.tutorial[tutorialStep].rows[y].cells.Count > x)
         {
-            var tutorialCell = level2.tutorial[tutorialStep].rows[y].cells[x];
+            var tutorialCell = levelConfig.tutorial[tutorialStep].rows[y].cells[x];
             if (cell.isAvalable)
             {
                 var rect = new Rect(left, top, cellSize, 15);
-                var b3 = GUI.Toggle(rect, tutorialCell.isVisible, "visible");
-                if (tutorialCell.isVisible != b3)
+                var isVisible = GUI.Toggle(rect, tutorialCell.isVisible, "visible");
+                if (tutorialCell.isVisible != isVisible)
                 {
-                    tutorialCell.isVisible = b3;
+                    tutorialCell.isVisible = isVisible;
                     save();
                 }
                 // The second toggle sits 20 px below the first so the two don't overlap.
                 rect = new Rect(left, top + 20, cellSize, 15);
-                var b4 = GUI.Toggle(rect, tutorialCell.canMove, "can move");
-                if (tutorialCell.canMove != b4)
+                var canMove = GUI.Toggle(rect, tutorialCell.canMove, "can move");
+                if (tutorialCell.canMove != canMove)
                 {
-                    tutorialCell.canMove = b4;
+                    tutorialCell.canMove = canMove;
                     save();
                 }
             }
@@ -354,7 +354,7 @@ public class EditorGuiTriple : EditorGui
     }
 
 
-	internal LevelConfig level2;
+	internal LevelConfig levelConfig;
 
     /// <summary>
     /// The Available brush toggles availability; any other brush first makes the cell available,
@@ -394,8 +394,8 @@ public class EditorGuiTriple : EditorGui
     protected override void EditOptionCustom()
     {
         // Both grid dimensions are clamped to 1..9.
-        IntField("EditorNumberOfRows", ref level2.numberOfRows, x => Mathf.Clamp(x, 1, 9));
-        IntField("EditorNumberOfColumns", ref level2.numberOfColumns, x => Mathf.Clamp(x, 1, 9));
+        IntField("EditorNumberOfRows", ref levelConfig.numberOfRows, x => Mathf.Clamp(x, 1, 9));
+        IntField("EditorNumberOfColumns", ref levelConfig.numberOfColumns, x => Mathf.Clamp(x, 1, 9));
     }
 
     protected override bool HasColor(ItemKind kind)
@@ -405,9 +405,9 @@ public class EditorGuiTriple : EditorGui
 
     protected override void EditOptionsPostCustom()
     {
-        EditItemCount("TargetCandies", level2.TargetCandies);
-        EditItemGenerator("ItemGenerator", level2.ItemGenerator);
-        EditMovePreset("MovePreset", level2.movePreset);
+        EditItemCount("TargetCandies", levelConfig.TargetCandies);
+        EditItemGenerator("ItemGenerator", levelConfig.ItemGenerator);
+        EditMovePreset("MovePreset", levelConfig.movePreset);
     }
 
     private void EditMovePreset(string caption, List<ItemCount> items)
@@ -463,14 +463,14 @@ public class EditorGuiTriple : EditorGui
 	}
 
 
-    public override void OnLevelChanged(LevelConfigAbstract level1)
+    public override void OnLevelChanged(LevelConfigAbstract newLevel)
     {
-        level = level1;
-        // level2 is null when the level isn't a LevelConfig.
-        level2 = level1 as LevelConfig;
+        level = newLevel;
+        // levelConfig is null when the level isn't a LevelConfig.
+        levelConfig = newLevel as LevelConfig;
         // The board is padded as play pads it before a level starts, so every cell it draws is there.
-        if (level2 != null)
-            level2.Check();
+        if (levelConfig != null)
+            levelConfig.Check();
     }
 
     protected override void OnPlayCustom(GameLogicAbstract gl)
@@ -488,7 +488,7 @@ public class EditorGuiTriple : EditorGui
         // from the row top; e.g. 9 columns at 70 px gives x = 665, 700, 735.
         if (GUI.Button(new Rect((columnCount + 0.5f) * cellSize, cellSize * (y + 0.25f), 32, 32), "R"))
             {
-                RandomizeRow(y, level2.numberOfColours);
+                RandomizeRow(y, levelConfig.numberOfColours);
                 save();
             }
             if (GUI.Button(new Rect((columnCount + 1) * cellSize, cellSize * (y + 0.25f), 32, 32), "C"))
