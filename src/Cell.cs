@@ -51,10 +51,10 @@ public class Cell
     /// This centres the grid on the origin. On a 5x4 board, column 0 is x -2, column 4 is x 2, and
     /// rows 0 to 3 run from y 1.5 to -1.5.
     /// </summary>
-    public static Vector3 GetTargetPosition(int columnn, int row)
+    public static Vector3 GetTargetPosition(int column, int row)
     {
         // px и py - смещения, на которые нужно сдвинуть камень, чтобы он попал на свое место по прямой.
-		float px = columnn - (The.level.numberOfColumns - 1) * .5f;
+		float px = column - (The.level.numberOfColumns - 1) * .5f;
 
 		float py = -(row - (The.level.numberOfRows - 1) * .5f);
 		// Lower rows get smaller z, and the column breaks ties within a row. For cell 0x0 on a 5x4

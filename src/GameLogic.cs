@@ -1445,13 +1445,13 @@ public class GameLogic : GameLogicAbstract {
         }
         // A fresh id per combo lets neighbours tell apart notifications from separate combos.
         int tempComboId = GenerateComboId();
-        foreach (var cellToComboId in combo) {
-            if (cellToComboId == cell) {
-                cellToComboId.item.ComboTransform(comboResult, comboDuration);
+        foreach (var comboCell in combo) {
+            if (comboCell == cell) {
+                comboCell.item.ComboTransform(comboResult, comboDuration);
             } else {
-                cellToComboId.item.ComboFly(cell, comboDuration);
+                comboCell.item.ComboFly(cell, comboDuration);
             }
-            cellToComboId.NotifyNeighbours(tempComboId);
+            comboCell.NotifyNeighbours(tempComboId);
         }
 
         var itemKind = ItemKindHelper.GetDowngrade(comboResult.kind);
@@ -1515,7 +1515,7 @@ public class GameLogic : GameLogicAbstract {
         }
         var matchesSet = new HashSet<Cell>();
         result = new ComboResult();
-        bool isFirstIteration;
+        bool matched;
         var alreadyChecked = new List<Cell>();
         // Each pass matches the current kind, then tries again one kind higher at the same cell,
         // so a merge whose result completes another group is found in one call. Crystals used at
@@ -1523,8 +1523,8 @@ public class GameLogic : GameLogicAbstract {
         // levels, so each crystal counts once.
         do {
             var matchesList = new List<Cell>();
-            isFirstIteration = CheckCombo(cell, processingKind, matchesList, alreadyChecked);
-            if (isFirstIteration) {
+            matched = CheckCombo(cell, processingKind, matchesList, alreadyChecked);
+            if (matched) {
                 foreach (var matchCell in matchesList) {
                     if (matchCell.item.kind == ItemKind.Crystal) {
                         if (!check) {
@@ -1538,7 +1538,7 @@ public class GameLogic : GameLogicAbstract {
                 result.super = matchesList.Count >= superComboSize;
                 processingKind = ItemKindHelper.GetUpgrade(processingKind);
             }
-        } while (isFirstIteration);
+        } while (matched);
         // The result kind is one upgrade past the last matched kind, and super reflects only the
         // last matched level.
         result.kind = processingKind;
